@@ -1,0 +1,4 @@
+namespace Joy
+{
+    public delegate void ButtonPressCallback(Joystick Joystick, int ID);
+}
