@@ -313,7 +313,7 @@ namespace FFXISwitchMon
             {
                 // If this fails, m_player stays null. The Play call has its own try.
                 m_player = new SoundPlayer();
-                m_player.SoundLocation = m_parent.Config.GetValue<string>("menueventclicksound", "audio\\menufeedback.wav");
+                m_player.SoundLocation = m_parent.Config.GetValue<string>("menueventclicksound", System.IO.Path.Combine(Application.StartupPath, System.IO.Path.Combine("audio", "menufeedback.wav")));
             }
             catch { }
 

@@ -1,4 +1,0 @@
-namespace Joy
-{
-    public delegate void ButtonPressCallback(Joystick Joystick, int ID);
-}
