@@ -148,7 +148,7 @@ namespace FFXISwitchMon {
         /// Marks every known window, keeps those still found and appends new ones, then drops the
         /// windows that were not found again.
         /// </summary>
-        public void RefreshWindowList() {
+        private void RefreshWindowList() {
             foreach (FFXIWindow window in m_windowlist) {
                 window.dirty = true;
             }
