@@ -572,6 +572,8 @@ namespace FFXISwitchMon
         {
             // m_cancel is the only flag that stops FormClosed from saving.
             m_cancel = true;
+            // Set here rather than on the button, so the flag is set before the form closes.
+            DialogResult = DialogResult.Cancel;
         }
 
         private void GatherModeChanged(object sender, EventArgs e)
@@ -1310,7 +1312,6 @@ namespace FFXISwitchMon
             // 
             // cmdCancel
             // 
-            cmdCancel.DialogResult = DialogResult.Cancel;
             cmdCancel.Location = new System.Drawing.Point(241, 3);
             cmdCancel.Name = "cmdCancel";
             cmdCancel.Size = new System.Drawing.Size(75, 23);

@@ -13,7 +13,7 @@ public class ProgramTests {
     /// the fMonitor that Main created through the magnifier it reopened, and clicks the tray's
     /// Exit. Returns the monitor after Main has returned.
     /// </summary>
-    internal static fMonitor RunProgram(TestEnvironment env) {
+    private static fMonitor RunProgram(TestEnvironment env) {
         env.Settings("<key name=\"sets\"><value name=\"LastSet\" type=\"string\">Two</value><key name=\"One\" />"
             + "<key name=\"Two\"><value name=\"ABCDEFGH\" type=\"binary\">" + Convert.ToBase64String(new MagData(null, "ABCDEFGH").StateData) + "</value></key></key>");
         Thread main = new Thread(delegate() {
@@ -31,23 +31,29 @@ public class ProgramTests {
         return monitor;
     }
 
-    /// <summary>Fills Program's tables, which fOptions and fMenu read, by running the program once.</summary>
-    internal static void EnsureStarted() {
-        if (typeof(fMonitor).Assembly.GetType("FFXISwitchMon.Program").GetField("ActionDescription").GetValue(null) == null) {
-            using (TestEnvironment env = new TestEnvironment()) {
-                RunProgram(env);
-            }
+    private static bool s_ran;
+    private static fMonitor s_monitor;
+    private static Options s_saved;
+
+    /// <summary>
+    /// Main may only run before any other window exists in the process, so the first
+    /// TestEnvironment runs it, and this also fills Program's tables that fOptions and fMenu read.
+    /// </summary>
+    internal static void RunProgramOnce() {
+        if (s_ran) return;
+        s_ran = true;
+        using (TestEnvironment env = new TestEnvironment()) {
+            s_monitor = RunProgram(env);
+            s_saved = new Options(env.SettingsFile);
         }
     }
 
     [Fact]
     public void StartsFromMainAndExitSavesSettings() {
-        using (TestEnvironment env = new TestEnvironment()) {
-            fMonitor monitor = RunProgram(env);
-
-            Assert.Equal("Pad1", monitor.ActiveJoystick.Name);
-            Assert.Equal("Two", monitor.MagManager.ActiveSet.Name);
-            Options saved = new Options(env.SettingsFile);
+        using (new TestEnvironment()) {
+            Assert.Equal("Pad1", s_monitor.ActiveJoystick.Name);
+            Assert.Equal("Two", s_monitor.MagManager.ActiveSet.Name);
+            Options saved = s_saved;
             Assert.Equal("Two", saved.OpenSubKey("sets").GetValue<string>("LastSet"));
             // The magnifier was open at Exit, so it stays visible for the next start.
             Assert.True(new MagData(null, "ABCDEFGH", saved.OpenSubKey("sets").OpenSubKey("Two").GetValue<byte[]>("ABCDEFGH")).Visible);

@@ -22,6 +22,7 @@ public class TestEnvironment : IDisposable {
     private List<Process> m_games = new List<Process>();
 
     public TestEnvironment() {
+        ProgramTests.RunProgramOnce();
         Folder = Path.Combine(Path.GetTempPath(), "ffxiswitchmon-" + Guid.NewGuid().ToString("N"));
         PadFolder = Path.Combine(Folder, "pads");
         Directory.CreateDirectory(PadFolder);
@@ -112,12 +113,15 @@ public class TestEnvironment : IDisposable {
     }
 
     /// <summary>Runs act on the first T that opens, for a dialog shown modally afterwards.</summary>
-    public static void WhenShown<T>(Action<T> act) where T : Form {
+    public static void WhenShown<T>(Action<T> act, string typename = null) where T : Form {
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         timer.Interval = 50;
         timer.Tick += delegate {
-            T form = OpenForm<T>();
-            if (form != null && form.Visible) {
+            T form = null;
+            foreach (Form open in Application.OpenForms) {
+                if (open is T && open.Visible && (typename == null || open.GetType().Name == typename)) form = (T)open;
+            }
+            if (form != null) {
                 timer.Dispose();
                 act(form);
             }
