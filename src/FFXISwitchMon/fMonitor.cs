@@ -320,8 +320,8 @@ namespace FFXISwitchMon {
         }
 
         private void miExit_Click(object sender, EventArgs e) {
+            // Saves the whole settings tree with the magnifier states.
             m_magsets.Save();
-            m_config.Save();
             niTray.Visible = false;
             Application.Exit();
         }
