@@ -20,7 +20,7 @@ namespace Joy {
         private DeviceCaps m_caps;
 
         private Joysticks m_parent;
-        private Timer m_timer;
+        internal Timer m_timer;
         private byte[] m_state;
         private int m_buttoncount;
         private bool m_enabled;
@@ -139,12 +139,12 @@ namespace Joy {
             // The guard makes repeated calls harmless. The baseline is read after acquiring, so
             // buttons already held at that moment raise no event.
             if (!m_enabled) {
-                m_enabled = true;
-                
                 m_timer.Interval = PollInterval;
                 m_joystick.Acquire();
                 m_state = m_joystick.CurrentJoystickState.GetButtons();
                 m_timer.Enabled = true;
+
+                m_enabled = true;
             }
         }
 
@@ -274,7 +274,10 @@ namespace Joy {
                 foreach (DeviceInstance instance in instancelist) {
                     joy = new Joystick(this, instance, m_form.Handle);
 
-                    m_joysticks.Add(joy);
+                    // A pad whose setup failed has no poll timer and is left out.
+                    if (joy.m_timer != null) {
+                        m_joysticks.Add(joy);
+                    }
                 }
             }
             catch { }
