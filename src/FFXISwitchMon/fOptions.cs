@@ -261,6 +261,11 @@ namespace FFXISwitchMon
             {
                 SaveConfig();
             }
+            // A pad acquired here that the parent didn't take over is released again.
+            if (m_activejoy != null && m_activejoy != m_parent.ActiveJoystick)
+            {
+                m_activejoy.Unacquire();
+            }
             // Detaching mirrors fOptions_Load; without it the parent and joysticks keep calling
             // handlers on this closed form.
             m_parent.WindowAdded -= m_parent_WindowAdded;
@@ -432,11 +437,11 @@ namespace FFXISwitchMon
 
         private void SaveConfig()
         {
-            // The interval boxes must hold integer text; int.Parse throws FormatException
-            // otherwise and the save stops there.
-            m_parent.Config["gatherinterval"] = int.Parse(txtPollInterval.Text);
+            // An interval box that doesn't hold integer text leaves its setting as it was.
+            int interval;
+            if (int.TryParse(txtPollInterval.Text, out interval)) m_parent.Config["gatherinterval"] = interval;
             m_parent.Config["gathermode"] = m_gathermode;
-            m_parent.Config["maginterval"] = int.Parse(txtMagInterval.Text);
+            if (int.TryParse(txtMagInterval.Text, out interval)) m_parent.Config["maginterval"] = interval;
 
             // "lastjoy" is written and the parent switched only when a different pad was chosen
             // here.
@@ -717,6 +722,7 @@ namespace FFXISwitchMon
             if (dlgresult == DialogResult.OK)
             {
                 menu_textlist[ac] = result.Replace("\\n", "\n");
+                lvMenuLayout.SelectedItems[0].SubItems[1].Text = result;
             }
         }
 

@@ -134,6 +134,23 @@ public class OptionsTests {
     }
 
     [Fact]
+    public void EmptyIntervalBoxKeepsItsSettingAndTheRestIsSaved() {
+        using (TestEnvironment env = new TestEnvironment()) {
+            using (fMonitor monitor = new fMonitor()) {
+                ShowOptions(monitor, delegate(fOptions options) {
+                    Control<RadioButton>(options, "rDetectPoll").Checked = true;
+                    Control<TextBox>(options, "txtPollInterval").Text = "";
+                    Control<TextBox>(options, "txtMagInterval").Text = "40";
+                    Control<Button>(options, "cmdOK").PerformClick();
+                });
+                Assert.False(monitor.Config.Exists("gatherinterval"));
+                Assert.Equal(40, monitor.Config.GetValue<int>("maginterval"));
+                Assert.True(((Timer)TestEnvironment.Get(monitor, "tGather")).Enabled);
+            }
+        }
+    }
+
+    [Fact]
     public void CancelKeepsTheOldValues() {
         using (TestEnvironment env = new TestEnvironment()) {
             using (fMonitor monitor = new fMonitor()) {
