@@ -156,12 +156,12 @@ namespace FFXISwitchMon
                     // we have a custom menu layout list, so this takes priority over the rest (more or less just for complete flexibility)
                     {
                         // The order is a pipe-delimited list of numeric ActionCommand values; for
-                        // example "2|0|1" lists ActionCommand value 2 first. The entry count sets
-                        // the number of wedges.
+                        // example "2|0|1" lists ActionCommand value 2 first. Each resolved entry
+                        // is one wedge.
                         string[] entries = order.Split(new char[] { '|' });
 
-                        // the current custom set of menu items
-                        MenuItem[] items = new MenuItem[entries.Length];
+                        // the current custom set of menu items; entries that resolve to no item are left out
+                        List<MenuItem> items = new List<MenuItem>();
                         // for each listed entry
                         for (int i = 0; i < entries.Length; i++)
                         {
@@ -174,13 +174,13 @@ namespace FFXISwitchMon
 
                                 ActionCommand id = (ActionCommand)n;
 
-                                items[i] = new MenuItem(n, commandtitles[id], id);
+                                items.Add(new MenuItem(n, commandtitles[id], id));
                             }
                             catch { }
                         }
 
                         // re-assign the menu items now, all variables will redefine themselves during the first redraw since the divisions are changing
-                        menuitems = items;
+                        if (items.Count > 0) menuitems = items.ToArray();
                     }
                 }
             }
@@ -204,8 +204,8 @@ namespace FFXISwitchMon
             {
                 // replace placeholders
                 menuitems[i].MenuText = Regex.Replace(menuitems[i].MenuText, "%magstate%", (mag_anyopen ? "Hide" : "Show"));
-                menuitems[i].MenuText = Regex.Replace(menuitems[i].MenuText, "%curset%", cur_mag_anme);
-                menuitems[i].MenuText = Regex.Replace(menuitems[i].MenuText, "%nextset%", next_mag_name);
+                menuitems[i].MenuText = menuitems[i].MenuText.Replace("%curset%", cur_mag_anme);
+                menuitems[i].MenuText = menuitems[i].MenuText.Replace("%nextset%", next_mag_name);
             }
 
             // set our desired window location
@@ -510,7 +510,7 @@ namespace FFXISwitchMon
                             sel_degree -= 360;
                         }
 
-                        cur_sel_index = sel_degree / ui_itemchunksize; // which chunk is selected based on current joy offset
+                        cur_sel_index = Math.Min(sel_degree / ui_itemchunksize, ui_itemcount - 1); // which chunk is selected based on current joy offset
                     }
 
                     // draw center circle
@@ -642,6 +642,7 @@ namespace FFXISwitchMon
 
                 // draw buffer
                 gBuffered.Render(gMenu);
+                gBuffered.Dispose();
             }
             catch { }
         }
@@ -669,6 +670,17 @@ namespace FFXISwitchMon
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (gMenu != null))
+            {
+                gMenu.Dispose();
+                buffermgr.Dispose();
+                ui_font.Dispose();
+                ui_backgroundColor.Dispose();
+                ui_textColor.Dispose();
+                ui_penBase.Dispose();
+                ui_penSelector.Dispose();
+                ui_penSelectorCircle.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -95,6 +95,34 @@ public class GamepadTests {
     }
 
     [Fact]
+    public void OpenMenuDrawsWithoutPilingUpFrames() {
+        using (TestEnvironment env = new TestEnvironment()) {
+            using (fMonitor monitor = new fMonitor()) {
+                monitor.ExecuteCommand(ActionCommand.OpenMenu);
+                TestEnvironment.Pump(500);
+                Assert.InRange(TestEnvironment.MemoryGrowth(3000), long.MinValue, 40L << 20);
+                monitor.ExecuteCommand(ActionCommand.OpenMenu);
+            }
+        }
+    }
+
+    [Fact]
+    public void MenuLeavesOutOrderEntriesThatNameNoItem() {
+        using (TestEnvironment env = new TestEnvironment()) {
+            env.Settings("<key name=\"menu\"><value name=\"order\" type=\"string\">1|x|5|0</value></key>");
+            using (fMonitor monitor = new fMonitor()) {
+                monitor.ExecuteCommand(ActionCommand.OpenMenu);
+                List<string> wedges = new List<string>();
+                foreach (object item in (Array)TestEnvironment.Get(TestEnvironment.OpenForm<fMenu>(), "menuitems")) {
+                    wedges.Add((string)item.GetType().GetProperty("MenuText").GetValue(item, null));
+                }
+                Assert.Equal(new List<string> { "Previous", "Next" }, wedges);
+                monitor.ExecuteCommand(ActionCommand.OpenMenu);
+            }
+        }
+    }
+
+    [Fact]
     public void ToggleMenuCommandOpensAndClosesOneMenu() {
         using (TestEnvironment env = new TestEnvironment()) {
             using (fMonitor monitor = new fMonitor()) {

@@ -105,6 +105,15 @@ public class TestEnvironment : IDisposable {
         Pump(delegate { return watch.ElapsedMilliseconds >= milliseconds; }, milliseconds + 1000);
     }
 
+    /// <summary>How much the process's memory grows while events are pumped for the given time.</summary>
+    public static long MemoryGrowth(int milliseconds) {
+        Process process = Process.GetCurrentProcess();
+        long before = process.WorkingSet64;
+        Pump(milliseconds);
+        process.Refresh();
+        return process.WorkingSet64 - before;
+    }
+
     public static T OpenForm<T>() where T : Form {
         foreach (Form form in Application.OpenForms) {
             if (form is T) return (T)form;
