@@ -23,6 +23,12 @@ namespace FFXISwitchMon
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                this.gMagnifier.Dispose();
+                this.buffermgr.Dispose();
+                if (this.gSource != null) this.gSource.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -224,6 +230,7 @@ namespace FFXISwitchMon
         void fMagnifier_FormClosed(object sender, FormClosedEventArgs e)
         {
             this.m_parent.WindowChanged -= m_parent_WindowChanged;
+            this.m_parent.OptionsUpdated -= m_parent_OptionsUpdated;
         }
 
         void tMain_Tick(object sender, EventArgs e)
@@ -505,6 +512,7 @@ namespace FFXISwitchMon
                         buffer.Graphics.ReleaseHdc();
                         // gSource is cleared first so no later frame draws from the window that
                         // failed.
+                        this.gSource.Dispose();
                         this.gSource = null;
                         this.SetSource(WinAPI.GetDesktopWindow());
                     }
@@ -512,6 +520,7 @@ namespace FFXISwitchMon
 
 
                     buffer.Render(this.gMagnifier);
+                    buffer.Dispose();
                 }
                 catch (Exception) { }
             }
@@ -523,10 +532,12 @@ namespace FFXISwitchMon
             // fallback.
             if (!this.m_locksource)
             {
-                // The same non-zero handle returns early, so the Graphics for that window isn't
-                // recreated.
-                if (hWnd != IntPtr.Zero && this.hWndTarget == hWnd)
+                // The same non-zero handle returns early while its Graphics is alive, so the
+                // Graphics for that window isn't recreated.
+                if (hWnd != IntPtr.Zero && this.hWndTarget == hWnd && this.gSource != null)
                     return;
+
+                if (this.gSource != null) this.gSource.Dispose();
 
                 if (hWnd != IntPtr.Zero)
                 {

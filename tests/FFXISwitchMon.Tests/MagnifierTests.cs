@@ -53,6 +53,18 @@ public class MagnifierTests {
     }
 
     [Fact]
+    public void OpenMagnifierDrawsWithoutPilingUpFrames() {
+        using (TestEnvironment env = new TestEnvironment()) {
+            using (fMonitor monitor = new fMonitor()) {
+                monitor.MagManager.OpenNext();
+                OnlyState(monitor.MagManager.ActiveSet).window.Size = new System.Drawing.Size(800, 600);
+                TestEnvironment.Pump(500);
+                Assert.InRange(TestEnvironment.MemoryGrowth(3000), long.MinValue, 40L << 20);
+            }
+        }
+    }
+
+    [Fact]
     public void ToggleMagnifiersHidesAndShowsTheActiveSet() {
         using (TestEnvironment env = new TestEnvironment()) {
             using (fMonitor monitor = new fMonitor()) {
