@@ -112,11 +112,7 @@ public class GamepadTests {
             env.Settings("<key name=\"menu\"><value name=\"order\" type=\"string\">1|x|5|0</value></key>");
             using (fMonitor monitor = new fMonitor()) {
                 monitor.ExecuteCommand(ActionCommand.OpenMenu);
-                List<string> wedges = new List<string>();
-                foreach (object item in (Array)TestEnvironment.Get(TestEnvironment.OpenForm<fMenu>(), "menuitems")) {
-                    wedges.Add((string)item.GetType().GetProperty("MenuText").GetValue(item, null));
-                }
-                Assert.Equal(new List<string> { "Previous", "Next" }, wedges);
+                Assert.Equal(new List<string> { "Previous", "Next" }, TestEnvironment.MenuTexts());
                 monitor.ExecuteCommand(ActionCommand.OpenMenu);
             }
         }

@@ -73,11 +73,7 @@ public class OptionsTests {
                 // The radial menu takes the new order and title.
                 env.Pad("Pad1");
                 monitor.ExecuteCommand(ActionCommand.OpenMenu);
-                List<string> wedges = new List<string>();
-                foreach (object item in (Array)TestEnvironment.Get(TestEnvironment.OpenForm<fMenu>(), "menuitems")) {
-                    wedges.Add((string)item.GetType().GetProperty("MenuText").GetValue(item, null));
-                }
-                Assert.Equal(new List<string> { "Zoom", "Go\nNow", "Show\nDefault", "Next:\n(none)" }, wedges);
+                Assert.Equal(new List<string> { "Zoom", "Go\nNow", "Show\nDefault", "Next:\n(none)" }, TestEnvironment.MenuTexts());
                 monitor.ExecuteCommand(ActionCommand.OpenMenu);
             }
 

@@ -114,6 +114,15 @@ public class TestEnvironment : IDisposable {
         return process.WorkingSet64 - before;
     }
 
+    /// <summary>The wedge texts of the open radial menu, in order.</summary>
+    public static List<string> MenuTexts() {
+        List<string> wedges = new List<string>();
+        foreach (object item in (Array)Get(OpenForm<fMenu>(), "menuitems")) {
+            wedges.Add((string)item.GetType().GetProperty("MenuText").GetValue(item, null));
+        }
+        return wedges;
+    }
+
     public static T OpenForm<T>() where T : Form {
         foreach (Form form in Application.OpenForms) {
             if (form is T) return (T)form;
