@@ -266,8 +266,8 @@ namespace FFXISwitchMon
                 switch (e.Button)
                 {
                     case System.Windows.Forms.MouseButtons.Left:
-                        this.dragorginx = e.X;
-                        this.dragorginy = e.Y;
+                        this.dragoriginx = e.X;
+                        this.dragoriginy = e.Y;
                         break;
 
                     case System.Windows.Forms.MouseButtons.Right:
@@ -284,8 +284,8 @@ namespace FFXISwitchMon
 
                         // The origin is kept relative to the window's top-left, so cursor position
                         // minus origin gives the new Left and Top in MouseMove.
-                        this.dragorginx = e.X - offset.X;
-                        this.dragorginy = e.Y - offset.Y;
+                        this.dragoriginx = e.X - offset.X;
+                        this.dragoriginy = e.Y - offset.Y;
                         break;
                 }
             }
@@ -320,8 +320,8 @@ namespace FFXISwitchMon
                 switch (e.Button)
                 {
                     case System.Windows.Forms.MouseButtons.Left:
-                        this.dragoffsetx = e.X - dragorginx;
-                        this.dragoffsety = e.Y - dragorginy;
+                        this.dragoffsetx = e.X - dragoriginx;
+                        this.dragoffsety = e.Y - dragoriginy;
                         this.DrawFrame();
                         break;
 
@@ -329,8 +329,8 @@ namespace FFXISwitchMon
 
                         int x, y;
 
-                        x = System.Windows.Forms.Cursor.Position.X - this.dragorginx;
-                        y = System.Windows.Forms.Cursor.Position.Y - this.dragorginy;
+                        x = System.Windows.Forms.Cursor.Position.X - this.dragoriginx;
+                        y = System.Windows.Forms.Cursor.Position.Y - this.dragoriginy;
 
                         // The context menu is suppressed only when the window actually moved. A
                         // plain right click still opens it.
@@ -555,7 +555,7 @@ namespace FFXISwitchMon
         private fMonitor m_parent;
         private MagData m_state;
 
-        private int dragorginx, dragorginy;
+        private int dragoriginx, dragoriginy;
         private int dragoffsetx, dragoffsety;
         private bool m_dragmode = false;
         private bool m_cancelmenu = false;

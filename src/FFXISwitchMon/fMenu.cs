@@ -97,8 +97,8 @@ namespace FFXISwitchMon
         private int offsetangle = 270;
         private int ui_joysensitivity = 5000;
 
-        private int dragorginx;
-        private int dragorginy;
+        private int dragoriginx;
+        private int dragoriginy;
         private bool m_dragmode;
 
         private bool m_playsound;
@@ -187,7 +187,7 @@ namespace FFXISwitchMon
 
             // these are used to calculate some default values
             bool mag_anyopen = m_parent.MagManager.AnyOpen();
-            string cur_mag_anme = m_parent.MagManager.ActiveSet.Name;
+            string cur_mag_name = m_parent.MagManager.ActiveSet.Name;
             string next_mag_name = "(none)";
 
             // now check the next magset name, if any
@@ -204,7 +204,7 @@ namespace FFXISwitchMon
             {
                 // replace placeholders
                 menuitems[i].MenuText = Regex.Replace(menuitems[i].MenuText, "%magstate%", (mag_anyopen ? "Hide" : "Show"));
-                menuitems[i].MenuText = menuitems[i].MenuText.Replace("%curset%", cur_mag_anme);
+                menuitems[i].MenuText = menuitems[i].MenuText.Replace("%curset%", cur_mag_name);
                 menuitems[i].MenuText = menuitems[i].MenuText.Replace("%nextset%", next_mag_name);
             }
 
@@ -345,8 +345,8 @@ namespace FFXISwitchMon
             if (m_dragmode)
             {
                 // set modes and coordinates
-                int new_left = Cursor.Position.X - dragorginx;
-                int new_top = Cursor.Position.Y - dragorginy;
+                int new_left = Cursor.Position.X - dragoriginx;
+                int new_top = Cursor.Position.Y - dragoriginy;
 
                 if (new_left != this.Left || new_top != this.Top)
                 {
@@ -378,8 +378,8 @@ namespace FFXISwitchMon
                 ptclient.Y = rc.Y;
             }
 
-            dragorginx = e.X - (int)ptclient.X;
-            dragorginy = e.Y - (int)ptclient.Y;
+            dragoriginx = e.X - (int)ptclient.X;
+            dragoriginy = e.Y - (int)ptclient.Y;
             
             // enable movement
             this.m_dragmode = true;
@@ -459,7 +459,7 @@ namespace FFXISwitchMon
                     int cur_tick = WinAPI.GetTickCount();
 
                     // variables for animation
-                    double chunk_n = 0, chunk_o = 0;
+                    double chunk_sin = 0, chunk_cos = 0;
 
                     // joystick X and Y (rather inverted) common bases to derive the angle
                     int joy_X = 32767 - m_joy.State.X;
@@ -537,8 +537,8 @@ namespace FFXISwitchMon
                         // end at 52 px, 10 px above and below. The rotation is x' = (x-cx)cos -
                         // (y-cy)sin + cx and y' = (x-cx)sin + (y-cy)cos + cy. At offsetangle 0 the
                         // tip is at (cx+57, cy).
-                        chunk_n = Math.Sin(offsetangle * DEGTORAD);
-                        chunk_o = Math.Cos(offsetangle * DEGTORAD);
+                        chunk_sin = Math.Sin(offsetangle * DEGTORAD);
+                        chunk_cos = Math.Cos(offsetangle * DEGTORAD);
 
                         int X_trans_bigger = ui_centerX + 52;
                         int Y_trans_top = ui_centerY - 10;
@@ -546,11 +546,11 @@ namespace FFXISwitchMon
                         int X_trans = ui_centerX + 57;
                         int Y_trans = ui_centerY;
 
-                        P_north_1.X = (int)(X_trans * chunk_o - Y_trans * chunk_n - ui_centerX * chunk_o + ui_centerY * chunk_n + ui_centerX);
-                        P_north_1.Y = (int)(X_trans * chunk_n + Y_trans * chunk_o - ui_centerX * chunk_n - ui_centerY * chunk_o + ui_centerY);
+                        P_north_1.X = (int)(X_trans * chunk_cos - Y_trans * chunk_sin - ui_centerX * chunk_cos + ui_centerY * chunk_sin + ui_centerX);
+                        P_north_1.Y = (int)(X_trans * chunk_sin + Y_trans * chunk_cos - ui_centerX * chunk_sin - ui_centerY * chunk_cos + ui_centerY);
 
-                        P_north_2.X = (int)(X_trans_bigger * chunk_o - Y_trans_top * chunk_n - ui_centerX * chunk_o + ui_centerY * chunk_n + ui_centerX);
-                        P_north_2.Y = (int)(X_trans_bigger * chunk_n + Y_trans_top * chunk_o - ui_centerX * chunk_n - ui_centerY * chunk_o + ui_centerY);
+                        P_north_2.X = (int)(X_trans_bigger * chunk_cos - Y_trans_top * chunk_sin - ui_centerX * chunk_cos + ui_centerY * chunk_sin + ui_centerX);
+                        P_north_2.Y = (int)(X_trans_bigger * chunk_sin + Y_trans_top * chunk_cos - ui_centerX * chunk_sin - ui_centerY * chunk_cos + ui_centerY);
 
                         gBuffered.Graphics.DrawLine(ui_penSelector, P_north_1, P_north_2);
 
@@ -562,11 +562,11 @@ namespace FFXISwitchMon
                         int Y_trans_bottom = ui_centerY + 10;
 
                         // Same tip as P_north_1, so both arms meet there.
-                        P_south_1.X = (int)(X_trans * chunk_o - Y_trans * chunk_n - ui_centerX * chunk_o + ui_centerY * chunk_n + ui_centerX);
-                        P_south_1.Y = (int)(X_trans * chunk_n + Y_trans * chunk_o - ui_centerX * chunk_n - ui_centerY * chunk_o + ui_centerY);
+                        P_south_1.X = (int)(X_trans * chunk_cos - Y_trans * chunk_sin - ui_centerX * chunk_cos + ui_centerY * chunk_sin + ui_centerX);
+                        P_south_1.Y = (int)(X_trans * chunk_sin + Y_trans * chunk_cos - ui_centerX * chunk_sin - ui_centerY * chunk_cos + ui_centerY);
 
-                        P_south_2.X = (int)(X_trans_bigger * chunk_o - Y_trans_bottom * chunk_n - ui_centerX * chunk_o + ui_centerY * chunk_n + ui_centerX);
-                        P_south_2.Y = (int)(X_trans_bigger * chunk_n + Y_trans_bottom * chunk_o - ui_centerX * chunk_n - ui_centerY * chunk_o + ui_centerY);
+                        P_south_2.X = (int)(X_trans_bigger * chunk_cos - Y_trans_bottom * chunk_sin - ui_centerX * chunk_cos + ui_centerY * chunk_sin + ui_centerX);
+                        P_south_2.Y = (int)(X_trans_bigger * chunk_sin + Y_trans_bottom * chunk_cos - ui_centerX * chunk_sin - ui_centerY * chunk_cos + ui_centerY);
 
                         gBuffered.Graphics.DrawLine(ui_penSelector, P_south_1, P_south_2);
                     }
@@ -606,30 +606,30 @@ namespace FFXISwitchMon
 
                         {
                             // NOTE : this rotation done like this because the default coordinate system used for drawing is NW=0,0, and with a DX control .. well, we'll leave it.
-                            chunk_n = Math.Sin(chunk_deg * DEGTORAD);
-                            chunk_o = Math.Cos(chunk_deg * DEGTORAD);
+                            chunk_sin = Math.Sin(chunk_deg * DEGTORAD);
+                            chunk_cos = Math.Cos(chunk_deg * DEGTORAD);
 
                             // Icons sit on a circle of radius 90 around the form centre. They are
                             // shifted by half the icon size so each icon's middle lies on the
                             // circle.
-                            int cur_left = (int)(chunk_o * 90 + (this.Width / 2 - ui_iconsize / 2));
-                            int cur_top = (int)(chunk_n * 90 + (this.Height / 2 - ui_iconsize / 2));
+                            int cur_left = (int)(chunk_cos * 90 + (this.Width / 2 - ui_iconsize / 2));
+                            int cur_top = (int)(chunk_sin * 90 + (this.Height / 2 - ui_iconsize / 2));
 
                             // animate active icon offscreen
                             if (ui_last_selected == i)
                             {
                                 // The previous item starts 20 px further out and moves back in by
                                 // 4 px per step, resting at step 20.
-                                cur_left += (int)(Math.Abs(20 - ui_animation_step) * chunk_o);
-                                cur_top += (int)(Math.Abs(20 - ui_animation_step) * chunk_n);
+                                cur_left += (int)(Math.Abs(20 - ui_animation_step) * chunk_cos);
+                                cur_top += (int)(Math.Abs(20 - ui_animation_step) * chunk_sin);
                             }
                             // animate new icon onscreen
                             if (ui_cur_selected == i)
                             {
                                 // The highlighted item moves outward by the step and ends 20 px
                                 // beyond its rest position.
-                                cur_left += (int)(ui_animation_step * chunk_o);
-                                cur_top += (int)(ui_animation_step * chunk_n);
+                                cur_left += (int)(ui_animation_step * chunk_cos);
+                                cur_top += (int)(ui_animation_step * chunk_sin);
                             }
 
                             // draw the icon, it's sizing is controlled by actual size of the icon. needs to accomodate both widths to get the max value
