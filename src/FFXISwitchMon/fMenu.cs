@@ -378,8 +378,8 @@ namespace FFXISwitchMon
                 ptclient.Y = rc.Y;
             }
 
-            dragoriginx = e.X - (int)ptclient.X;
-            dragoriginy = e.Y - (int)ptclient.Y;
+            dragoriginx = e.X - ptclient.X;
+            dragoriginy = e.Y - ptclient.Y;
             
             // enable movement
             this.m_dragmode = true;
@@ -487,19 +487,19 @@ namespace FFXISwitchMon
                             // 270 pointing to the top. joy_X = 0 with joy_Y > 0 gives 180 + 90 =
                             // 270, the initial value. A zero divisor makes the ratio infinite, and
                             // atan then gives 90°.
-                            offsetangle = (int)(180 + Math.Atan(Math.Abs((double)joy_Y / (double)joy_X)) * RADTODEG); // PI*3/2
+                            offsetangle = (int)(180 + Math.Atan(Math.Abs((double)joy_Y / joy_X)) * RADTODEG); // PI*3/2
                         }
                         else if (joy_X < 0 && joy_Y >= 0) // quadrant 4
                         {
-                            offsetangle = (int)(270 + Math.Atan(Math.Abs((double)joy_X / (double)joy_Y)) * RADTODEG); // 0
+                            offsetangle = (int)(270 + Math.Atan(Math.Abs((double)joy_X / joy_Y)) * RADTODEG); // 0
                         }
                         else if (joy_X < 0 && joy_Y < 0) // quadrant 3
                         {
-                            offsetangle = (int)(Math.Atan(Math.Abs((double)joy_Y / (double)joy_X)) * RADTODEG); // PI/2
+                            offsetangle = (int)(Math.Atan(Math.Abs((double)joy_Y / joy_X)) * RADTODEG); // PI/2
                         }
                         else if (joy_X >= 0 && joy_Y < 0) // quadrant 2
                         {
-                            offsetangle = (int)(90 + Math.Atan(Math.Abs((double)joy_X / (double)joy_Y)) * RADTODEG);
+                            offsetangle = (int)(90 + Math.Atan(Math.Abs((double)joy_X / joy_Y)) * RADTODEG);
                         }
 
                         // assign a potential new highlighted chunk (to be drawn last to make it look like it's foremost)

@@ -283,7 +283,7 @@ namespace FFXISwitchMon
             // Moves the "*" marker so only the row whose window equals the new one carries it.
             foreach (ListViewItem lvi in lvWindowList.Items)
             {
-                if ((((FFXIWindow) lvi.Tag) == window))
+                if (lvi.Tag == window)
                 {
                     lvi.SubItems[3].Text = "*";
                 }
@@ -374,13 +374,13 @@ namespace FFXISwitchMon
             // A stored value outside the control's Minimum and Maximum makes the assignment throw
             // ArgumentOutOfRangeException. Sensitivity allows 1 to 30000; opacity and draw rate
             // keep the default maximum of 100.
-            udMenuOpacity.Value = (decimal) m_parent.Config.GetValue<int>("menuopacity", 80);
+            udMenuOpacity.Value = m_parent.Config.GetValue<int>("menuopacity", 80);
 
-            udMenuSensitivity.Value = (decimal) m_parent.Config.GetValue<int>("menusensitivity", 5000);
-            udMenuDrawRate.Value = (decimal) m_parent.Config.GetValue<int>("menudrawrate", 10);
+            udMenuSensitivity.Value = m_parent.Config.GetValue<int>("menusensitivity", 5000);
+            udMenuDrawRate.Value = m_parent.Config.GetValue<int>("menudrawrate", 10);
 
             // Any positive stored value turns the sound on; SaveConfig writes only 1 or 0.
-            chkMenuPlayAudio.Checked = (m_parent.Config.GetValue<int>("menusound", 1) > 0) ? true : false;
+            chkMenuPlayAudio.Checked = m_parent.Config.GetValue<int>("menusound", 1) > 0;
 
 
             Options menu = m_parent.Config.OpenSubKey("menu");
@@ -424,9 +424,7 @@ namespace FFXISwitchMon
                 {
                     try
                     {
-                        int value = int.Parse(indexlist[i]);
-
-                        menu_orderlist.Add(value);
+                        menu_orderlist.Add(int.Parse(indexlist[i]));
                     }
                     catch
                     {

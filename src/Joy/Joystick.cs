@@ -165,15 +165,13 @@ namespace Joy {
         /// </summary>
         public void Poll() {
             try {
-                int i = 0;
-
                 m_joystick.Poll();
                 byte[] buttons = m_joystick.CurrentJoystickState.GetButtons();
                 bool change = false;
 
                 // A button byte of 128 or more means pressed. A changed button whose old value was
                 // below 128 has just been pressed; otherwise it has just been released.
-                for (; (i < m_buttoncount); i++)
+                for (int i = 0; i < m_buttoncount; i++)
                     if (m_state[i] != buttons[i]) {
                         if (m_state[i] < 128) {
                             if (ButtonPressDown != null) {
